@@ -39,7 +39,7 @@ public class GameController : MonoBehaviour
 	{
 		public enum MissionType //mission types
 		{
-			checkPoints,
+			checkpoints,
 			crossDistence,
 			highJump,
 			stunts,
