@@ -279,13 +279,9 @@ public class CarController : MonoBehaviour
 
                 }
 
-                if (!GameController.instence.missions[currentMissionNumber].isCompletedOnce)
-                {
-                    // GetComponentsInChildren includes the missionItems root itself at index 0.
-                    // The array is only gathered on the first run; later runs reuse it.
-                    allCheckPoints = GameController.instence.missions[currentMissionNumber].missionItems.GetComponentsInChildren<Transform>();
-
-                }
+                // GetComponentsInChildren includes the missionItems root itself at index 0.
+                // The array is gathered from this mission's own items at each start.
+                allCheckPoints = game.missionItems.GetComponentsInChildren<Transform>();
 
                 if (type == GameController.Missions.MissionType.checkpoints)
                 {
@@ -346,8 +342,7 @@ public class CarController : MonoBehaviour
         GameController.instence.startTimer = false;
         GameController.instence.ShowTimer(false);
 
-        // Marks the mission done, so later starts reuse the checkpoint array gathered the first
-        // time.
+        // Marks the mission done at least once.
         GameController.instence.missions[currentMissionNumber].isCompletedOnce = true;
 
     }
@@ -365,9 +360,9 @@ public class CarController : MonoBehaviour
     //save it in acumilator
     public void CalculateTotalDistence()
     {
-        // Adds the session distance once more to the stored total. It runs from OnDisable, so the
-        // saved value changes only when this component is disabled.
-        totalDistanceCovered += DistenceIn_KM();
+        // The total is the distance saved when the car woke plus this session's, so running it
+        // again (each result screen and OnDisable) saves the same total.
+        totalDistanceCovered = textDis + DistenceIn_KM();
         PlayerPrefs.SetFloat("DistenceCovered", totalDistanceCovered);
     }
 

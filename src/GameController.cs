@@ -193,8 +193,8 @@ public class GameController : MonoBehaviour
 		// PlayerIndex comes from PlayerPrefs with a default of 0, so it must be a valid index into
 		// Cars.
 		Cars[playerindex].SetActive(true);
-		// The running total is read once here, and both result screens add to this start value
-		// rather than to any value saved during the scene.
+		itsCars = GameObject.Find("TrafficCarsContainer");
+		// The running total is read here, and each result screen adds what it shows to it.
 		totalScore = PlayerPrefs.GetInt("TotalScore");
 
 
@@ -280,9 +280,7 @@ public class GameController : MonoBehaviour
 		bonusScore_txt_fail.gameObject.SetActive(true);
 		clip.PlayOneShot(swipSound);
 
-		// A fixed 230 is added on top of the mission score; the bonus shown on screen is not part
-		// of the saved total.
-		PlayerPrefs.SetInt("TotalScore", (totalScore + missionScore + 230));
+		PlayerPrefs.SetInt("TotalScore", (totalScore += missionScore + bonusScore));
 
 
 	}
@@ -292,6 +290,12 @@ public class GameController : MonoBehaviour
 		ShowDriftScore(false);
 		ShowTimer(false);
 		Controlls(false);
+		// Continue only hides the screen; no score is drawn or saved.
+		if (!status)
+		{
+			LevelUpCanvas.SetActive(false);
+			yield break;
+		}
 
 		yield return new WaitForSeconds(_time);
 		LevelUpCanvas.SetActive(status);
@@ -318,9 +322,7 @@ public class GameController : MonoBehaviour
 		clip.PlayOneShot(swipSound);
 		bonusScore_txt_up.text = bonusScore.ToString();
 
-		// As on failure, the random bonus is only displayed, and the fixed 230 is what gets saved
-		// with the mission score.
-		PlayerPrefs.SetInt("TotalScore", (totalScore + missionScore + 230));
+		PlayerPrefs.SetInt("TotalScore", (totalScore += missionScore + bonusScore));
 
 
 	}
@@ -451,7 +453,6 @@ public class GameController : MonoBehaviour
 	{
 		ConsoliAds.Instance.LoadInterstitial(2);
 		ConsoliAds.Instance.Show(2);
-		// itsCars is static and must have been set elsewhere before this runs.
 		itsCars.SetActive(true);
 		StartCoroutine(InActiveMissionPrefab(true, 0));
 		// Puts the car back at the position and rotation saved in CarController.
@@ -465,6 +466,10 @@ public class GameController : MonoBehaviour
 		ShowDriftScore(false);
 		levelFail = false;
 		Controlls(true);
+
+		// The mission counters are reset so the next attempt starts from zero.
+		CarController.instence.CheckPCounter = 0;
+		CarController.instence.DistrictionCounter = 0;
 	}
 
 
@@ -592,10 +597,6 @@ public class GameController : MonoBehaviour
 		// the one shown above.
 		ContinueOnMissionComplete();
 		Abort_btn.interactable = false;
-
-		// The mission counters are reset so the next attempt starts from zero.
-		CarController.instence.CheckPCounter = 0;
-		CarController.instence.DistrictionCounter = 0;
 	}
 
 

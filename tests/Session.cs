@@ -28,8 +28,6 @@ public abstract class Session : IDisposable
         return output.ToString();
     }
 
-    protected static GameObject Find(string name) => GameObject.Find(name);
-
     // Leaves the showroom loaded, so the next session's load saves nothing.
     public void Dispose()
     {
