@@ -587,14 +587,11 @@ public class GameController : MonoBehaviour
 
 	public void MissionAbort()
 	{
-		ConsoliAds.Instance.LoadInterstitial(2);
-		ConsoliAds.Instance.Show(2);
 		itsCars.SetActive(true);
 		PauseCanvas.SetActive(false);
 		Controlls(true);
 		StartCoroutine(InActiveMissionPrefab(true, 0));
-		// Abort reuses the continue path, which shows the second interstitial again right after
-		// the one shown above.
+		// Abort reuses the continue path, which shows the second interstitial.
 		ContinueOnMissionComplete();
 		Abort_btn.interactable = false;
 	}

@@ -19,7 +19,7 @@ public class PedestrianController : MonoBehaviour {
 	}
 
 	void UpdateSpeed(out float carSpeed) {
-		carSpeed = body.velocity.z;
+		carSpeed = body.velocity.magnitude;
 	}
 	void OnAIUpdate(float steering, float brake, float throttle, bool isUpSideDown) {
 		// Walk speed stays within 0 to 1. Throttle 0.7 with brake 0.2 gives 0.5; braking harder

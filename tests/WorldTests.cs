@@ -16,6 +16,11 @@ public class WorldTests : Session
 
         Run("ai 0.2 0.7 0");
         Assert.Equal(0f, walker.GetComponent<Animator>().GetFloat("Speed"));
+
+        // The AI is told the walking speed, whichever way the walker goes.
+        walker.GetComponent<Rigidbody>().velocity = new Vector3(-0.6f, 0, -0.8f);
+        walker.GetComponent<TSTrafficAI>().UpdateCarSpeed(out var speed);
+        Assert.Equal(1f, speed, 4);
     }
 
     [Fact]
