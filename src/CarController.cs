@@ -248,11 +248,11 @@ public class CarController : MonoBehaviour
     void StartMission(GameController.Missions.MissionType type, GameObject trig, int currentMission)
     {
         //get the location from the mission editor.
-        GameController.Missions game = GameController.instence.missions[currentMission];
+        GameController.Missions mission = GameController.instence.missions[currentMission];
 
         if (!GameController.instence.removeMissionStatement)
         {
-            GameController.instence.ShowMissionStatement(game.missionStatement, true);
+            GameController.instence.ShowMissionStatement(mission.missionStatement, true);
         }
 
         //on player Action start the game's task/missions.
@@ -266,7 +266,7 @@ public class CarController : MonoBehaviour
                 type == GameController.Missions.MissionType.highJump
                 )
             {
-                game.missionItems.SetActive(true);
+                mission.missionItems.SetActive(true);
 
                 if (type == GameController.Missions.MissionType.earnWithDrift)
                 {
@@ -281,7 +281,7 @@ public class CarController : MonoBehaviour
 
                 // GetComponentsInChildren includes the missionItems root itself at index 0.
                 // The array is gathered from this mission's own items at each start.
-                allCheckPoints = game.missionItems.GetComponentsInChildren<Transform>();
+                allCheckPoints = mission.missionItems.GetComponentsInChildren<Transform>();
 
                 if (type == GameController.Missions.MissionType.checkpoints)
                 {
@@ -297,15 +297,15 @@ public class CarController : MonoBehaviour
                 }
 
 
-                GameController.instence.ShowTimer(game.givenTime, true);
+                GameController.instence.ShowTimer(mission.givenTime, true);
 
                 //temp set car new position
-                carSavedPos = game.afterMissionPos.transform.position;
-                carSavedRot = game.afterMissionPos.transform.rotation.eulerAngles;
+                carSavedPos = mission.afterMissionPos.transform.position;
+                carSavedRot = mission.afterMissionPos.transform.rotation.eulerAngles;
 
                 //move car to its mission start scene.
-                transform.position = game.startpos.transform.position;
-                transform.rotation = game.startpos.transform.rotation;
+                transform.position = mission.startpos.transform.position;
+                transform.rotation = mission.startpos.transform.rotation;
             }
         }
     }

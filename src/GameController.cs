@@ -230,14 +230,14 @@ public class GameController : MonoBehaviour
 
 		// Splits the passed value into parts, e.g. 3725.4 gives hours 1, minutes 2 and seconds
 		// 5.4, formatted as 01:02:05.
-		float remainingMilliseconds = seconds % 60; //seconds
-		float remainingSeconds = Mathf.Floor((seconds % 3600) / 60);    //minutes
+		float remainingSeconds = seconds % 60;
+		float remainingMinutes = Mathf.Floor((seconds % 3600) / 60);
 		float remainingHours = Mathf.Floor(seconds / 3600);
 
 		// The hour part is left out entirely when below one hour, so most missions show as MM:SS.
 		string formattedHour = (remainingHours == 0) ? string.Empty : doubleDigitFormat((uint)remainingHours) + ":";
-		string formattedMinut = (remainingSeconds > 0) ? doubleDigitFormat((uint)remainingSeconds) : "00";
-		string formattedSecond = (remainingMilliseconds > 0) ? ":" + doubleDigitFormat((uint)remainingMilliseconds) : ":00";
+		string formattedMinut = (remainingMinutes > 0) ? doubleDigitFormat((uint)remainingMinutes) : "00";
+		string formattedSecond = (remainingSeconds > 0) ? ":" + doubleDigitFormat((uint)remainingSeconds) : ":00";
 
 		return formattedHour + formattedMinut + formattedSecond;
 	}
