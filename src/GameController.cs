@@ -259,11 +259,11 @@ public class GameController : MonoBehaviour
 		LevelFailCanvas.SetActive(true);
 		yield return new WaitForSeconds(1f);
 		CarController.instence.CalculateTotalDistence();
-		totalDistence_txt_fail.text = (System.Math.Round(PlayerPrefs.GetFloat("DistenceCovered", 0), 1) + " KM").ToString();
+		totalDistence_txt_fail.text = System.Math.Round(PlayerPrefs.GetFloat("DistenceCovered", 0), 1) + " KM";
 		totalDistence_txt_fail.gameObject.SetActive(true);
 		clip.PlayOneShot(swipSound);
 		yield return new WaitForSeconds(0.3f);
-		missionDistence_txt_fail.text = (System.Math.Round(CarController.instence.SessionDistence, 1) + " KM").ToString();
+		missionDistence_txt_fail.text = System.Math.Round(CarController.instence.SessionDistence, 1) + " KM";
 		missionDistence_txt_fail.gameObject.SetActive(true);
 		clip.PlayOneShot(swipSound);
 		// On a failed mission the score is drawn from 50 up to minMissionScore, with the upper
@@ -276,7 +276,7 @@ public class GameController : MonoBehaviour
 		missionScore_txt_fail.gameObject.SetActive(true);
 		clip.PlayOneShot(swipSound);
 		yield return new WaitForSeconds(0.3f);
-		bonusScore_txt_fail.text = (bonusScore).ToString();
+		bonusScore_txt_fail.text = bonusScore.ToString();
 		bonusScore_txt_fail.gameObject.SetActive(true);
 		clip.PlayOneShot(swipSound);
 
@@ -303,11 +303,11 @@ public class GameController : MonoBehaviour
 		totalDistence_txt_up.gameObject.SetActive(true);
 		clip.PlayOneShot(swipSound);
 		CarController.instence.CalculateTotalDistence();
-		totalDistence_txt_up.text = (System.Math.Round(PlayerPrefs.GetFloat("DistenceCovered", 0), 1) + " KM").ToString();
+		totalDistence_txt_up.text = System.Math.Round(PlayerPrefs.GetFloat("DistenceCovered", 0), 1) + " KM";
 		yield return new WaitForSeconds(0.3f);
 		missionDistence_txt_up.gameObject.SetActive(true);
 		clip.PlayOneShot(swipSound);
-		missionDistence_txt_up.text = (System.Math.Round(CarController.instence.SessionDistence, 1) + " KM").ToString();      //sesstion distence
+		missionDistence_txt_up.text = System.Math.Round(CarController.instence.SessionDistence, 1) + " KM";      //sesstion distence
 		// On success the score is drawn from minMissionScore up to maxMissionScore, again with the
 		// upper bound excluded.
 		int missionScore = UnityEngine.Random.Range(minMissionScore, maxMissionScore);
@@ -431,7 +431,7 @@ public class GameController : MonoBehaviour
 
 		if (isChekPoint == true)
 		{
-			CPandDistence_txt.text = (scored + "/" + required).ToString();
+			CPandDistence_txt.text = scored + "/" + required;
 		}
 		else
 		{
@@ -520,8 +520,8 @@ public class GameController : MonoBehaviour
 	{
 
 		panel.SetActive(status);
-		txt.text = massage.ToString();
-		name_txt.text = name.ToString();
+		txt.text = massage;
+		name_txt.text = name;
 	}
 	public void ShowDriftScore(int scored, int required, bool status)
 	{
