@@ -65,7 +65,7 @@ public static class Scenes
         Btn("No_Watch", p.NotEnough, p.No_Watch);
     }
 
-    /// <summary>The mission scene: the same four cars, one mission of each kind the jobs use, pickups and traffic.</summary>
+    /// <summary>The mission scene: the same four cars, one mission of each kind, pickups and traffic.</summary>
     public static void Loading()
     {
         Clicks.Clear();

@@ -26,7 +26,7 @@ public class MissionTests : Session
     }
 
     [Fact]
-    public void G1_InterstitialOnFirstLoadThenEveryFourthAndOnlyTheChosenCar()
+    public void InterstitialOnFirstLoadThenEveryFourthAndOnlyTheChosenCar()
     {
         var shown = Enumerable.Range(0, 8).Select(_ => Run("press Home", "press PlayButton").Contains("ConsoliAds: Show(1)")).ToList();
 
@@ -36,7 +36,7 @@ public class MissionTests : Session
     }
 
     [Fact]
-    public void G2_OfferShowsInsideTheTriggerAndHidesOnLeaving()
+    public void OfferShowsInsideTheTriggerAndHidesOnLeaving()
     {
         Run("enter mission_destruction");
         Assert.True(Game.missionPanel.activeSelf);
@@ -48,7 +48,7 @@ public class MissionTests : Session
     }
 
     [Fact]
-    public void G3_AcceptRunsTheDialogueAndSkipCutsIt()
+    public void AcceptRunsTheDialogueAndSkipCutsIt()
     {
         Run("enter mission_checkpoints", "press Accept");
         Assert.Equal(RigidbodyConstraints.FreezeAll, Car.GetComponent<Rigidbody>().constraints);
@@ -65,7 +65,7 @@ public class MissionTests : Session
     }
 
     [Fact]
-    public void G4_G6_EnterStartsTheCheckpointMissionAndEachCheckpointCounts()
+    public void EnterStartsTheCheckpointMissionAndEachCheckpointCounts()
     {
         Run("enter mission_checkpoints", "press Accept", "wait 12");
         Assert.False(Game.ChallangerDialoguePanel.activeSelf);
@@ -86,7 +86,7 @@ public class MissionTests : Session
     }
 
     [Fact]
-    public void G7_DestructionCompletesAtTheLastBox()
+    public void DestructionCompletesAtTheLastBox()
     {
         Take("destruction");
         Run("enter box1", "enter box2", "wait 1");
@@ -97,7 +97,7 @@ public class MissionTests : Session
     }
 
     [Fact]
-    public void G8_CrossDistanceCompletesAtItsEnd()
+    public void CrossDistanceCompletesAtItsEnd()
     {
         Take("distance");
         Run("enter finish", "wait 1");
@@ -105,7 +105,7 @@ public class MissionTests : Session
     }
 
     [Fact]
-    public void G9_DriftScoreGrowsWhileDriftingUntilComplete()
+    public void DriftScoreGrowsWhileDriftingUntilComplete()
     {
         Take("drift");
         Assert.False(GameController.itsCars.activeSelf);
@@ -124,7 +124,7 @@ public class MissionTests : Session
     }
 
     [Fact]
-    public void G5_G11_TimerCountsDownAndFailsAtZero()
+    public void TimerCountsDownAndFailsAtZero()
     {
         Take("drift");
         Run("wait 30");
@@ -150,7 +150,7 @@ public class MissionTests : Session
     }
 
     [Fact]
-    public void G10_CompleteScreenAddsWhatItShowsToTheSavedTotal()
+    public void CompleteScreenAddsWhatItShowsToTheSavedTotal()
     {
         var total = 0;
         foreach (var (mission, items) in new[] { ("checkpoints", new[] { "checkpoint1", "checkpoint2", "checkpoint3" }), ("destruction", new[] { "box1", "box2", "box3" }) })
@@ -168,7 +168,7 @@ public class MissionTests : Session
     }
 
     [Fact]
-    public void G13_ContinueReturnsToFreeRoam()
+    public void ContinueReturnsToFreeRoam()
     {
         Win("checkpoints", "checkpoint1", "checkpoint2", "checkpoint3");
         Run("press Continue");
@@ -207,7 +207,7 @@ public class MissionTests : Session
     }
 
     [Fact]
-    public void G12_EachSuccessCutsTheTimeAndTheMinimumSwitchesTheTriggerOff()
+    public void EachSuccessCutsTheTimeAndTheMinimumSwitchesTheTriggerOff()
     {
         var times = new List<int>();
         for (int i = 0; i < 2; i++)
@@ -223,7 +223,7 @@ public class MissionTests : Session
     }
 
     [Fact]
-    public void G14_G15_PauseFreezesAndAbortReturnsToFreeRoam()
+    public void PauseFreezesAndAbortReturnsToFreeRoam()
     {
         Take("destruction");
         Run("enter box1", "press Pause");
@@ -243,7 +243,7 @@ public class MissionTests : Session
     }
 
     [Fact]
-    public void G16_PickupsAddToTheSavedCountAndTimerItemsVanish()
+    public void PickupsAddToTheSavedCountAndTimerItemsVanish()
     {
         Run("enter pick1", "enter pick2");
         Assert.Equal(2, PlayerPrefs.GetInt("TotalPickUps"));
@@ -256,7 +256,7 @@ public class MissionTests : Session
     }
 
     [Fact]
-    public void G17_DistanceDrivenIsSavedOnce()
+    public void DistanceDrivenIsSavedOnce()
     {
         Run("drive 120", "wait 30", "drive 0");
         Win("distance", "finish");
@@ -268,7 +268,7 @@ public class MissionTests : Session
     }
 
     [Fact]
-    public void G18_HomeShowsTheNewBalances()
+    public void HomeShowsTheNewBalances()
     {
         Win("destruction", "box1", "box2", "box3");
         Run("press Home");

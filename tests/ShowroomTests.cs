@@ -8,7 +8,7 @@ public class ShowroomTests : Session
     static Purchase Shop => (Purchase)Object.FindObjectOfType(typeof(Purchase));
 
     [Fact]
-    public void S1_ShowroomOpensWithSavedBalancesAndCarZero()
+    public void ShowroomOpensWithSavedBalancesAndCarZero()
     {
         PlayerPrefs.SetInt("TotalScore", 1200);
         PlayerPrefs.SetInt("TotalPickUps", 4);
@@ -36,7 +36,7 @@ public class ShowroomTests : Session
     }
 
     [Fact]
-    public void S2_BrowsingFollowsOwnershipAndWrapsBothWays()
+    public void BrowsingFollowsOwnershipAndWrapsBothWays()
     {
         PlayerPrefs.SetInt("Car3", 1);
         PlayerPrefs.SetInt("TotalPickUps", 5);
@@ -54,7 +54,7 @@ public class ShowroomTests : Session
     }
 
     [Fact]
-    public void S3_BuyingTakesThePriceFromItsBalance()
+    public void BuyingTakesThePriceFromItsBalance()
     {
         Run("press Next", "press BuyButton");
         Assert.True(Shop.NotEnough.activeSelf);
@@ -76,7 +76,7 @@ public class ShowroomTests : Session
     }
 
     [Fact]
-    public void S4_RewardedVideoUnlocksOnlyWhenFinished()
+    public void RewardedVideoUnlocksOnlyWhenFinished()
     {
         Run("press Next", "press BuyButton", "press WatchVideo");
         Assert.Equal("Car1 Car1 Car1|$ 500|Buy", State());
@@ -94,7 +94,7 @@ public class ShowroomTests : Session
     }
 
     [Fact]
-    public void S5_DriveOpensTheMissionSceneWithTheChosenCar()
+    public void DriveOpensTheMissionSceneWithTheChosenCar()
     {
         PlayerPrefs.SetInt("Car2", 1);
         Run("press Next", "press Next", "press tyrePaint_btn");

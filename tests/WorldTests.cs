@@ -6,7 +6,7 @@ public class WorldTests : Session
     public WorldTests() => Run("press PlayButton");
 
     [Fact]
-    public void W1_TrafficAiOutputsDriveThePedestrian()
+    public void TrafficAiOutputsDriveThePedestrian()
     {
         var walker = GameObject.Find("Pedestrian");
         Run("ai 0.7 0.2 0.5");
@@ -24,7 +24,7 @@ public class WorldTests : Session
     }
 
     [Fact]
-    public void W2_AntiRollBarGivesEqualAndOppositeForces()
+    public void AntiRollBarGivesEqualAndOppositeForces()
     {
         Run("wheels 0.3 0.2");
         Assert.Equal(600f, GameObject.Find("Wheel1").GetComponent<TSSimpleCar_Wheel>().AntiRollBarForce, 2);
@@ -32,7 +32,7 @@ public class WorldTests : Session
     }
 
     [Fact]
-    public void W3_PickupsTurnOneDegreeAFrame()
+    public void PickupsTurnOneDegreeAFrame()
     {
         var pick = GameObject.Find("pick1").transform;
         var before = pick.rotation.eulerAngles.y;
